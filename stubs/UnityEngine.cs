@@ -346,7 +346,12 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // The current scene goes at the end of this frame, and scene n is built in its place.
-        public static void LoadScene(int n) => Engine.next = n;
+        // The current scene goes at the end of this frame, and scene n is built in its place; like Unity,
+        // a scene that is not in the build is only logged.
+        public static void LoadScene(int n)
+        {
+            if (Engine.scenes.ContainsKey(n)) Engine.next = n;
+            else System.Console.Error.WriteLine($"error: scene {n} is not in the build");
+        }
     }
 }
