@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,7 +35,9 @@ public class Character_Choose : MonoBehaviour
         // Index 4 is the character whose picture comes from the gallery path that Gallery saved.
         if (PlayerPrefs.GetInt("Character") == 4)
         {
-            Texture2D texture = new WWW(PlayerPrefs.GetString("PicLoacation")).texture;
+            // Read and decoded at once: a WWW's texture is only a placeholder until its download is done.
+            Texture2D texture = new Texture2D(2, 2);
+            texture.LoadImage(File.ReadAllBytes(new Uri(PlayerPrefs.GetString("PicLoacation")).LocalPath));
 
             // Uses the whole loaded image as the sprite, pivoted at its bottom-left corner.
             Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);

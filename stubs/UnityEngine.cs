@@ -5,7 +5,6 @@ using System;
 using System.Buffers.Binary;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -293,6 +292,12 @@ namespace UnityEngine
     public class Texture2D
     {
         public int width, height;
+
+        public Texture2D(int width, int height) => (this.width, this.height) = (width, height);
+
+        // Takes the picture's size from the PNG's header (IHDR); nothing is decoded further.
+        public void LoadImage(byte[] png) =>
+            (width, height) = (BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
     }
 
     public class Sprite
@@ -303,21 +308,10 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
-    // Fetches a file:// URL when its texture is asked for; the size comes from the PNG's header (IHDR).
+    // A download that the game only waits for (yield return): a frame passes.
     public class WWW
     {
-        readonly string url;
-
-        public WWW(string url) => this.url = url;
-
-        public Texture2D texture
-        {
-            get
-            {
-                var png = File.ReadAllBytes(new Uri(url).LocalPath);
-                return new Texture2D { width = BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), height = BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)) };
-            }
-        }
+        public WWW(string url) { }
     }
 }
 
