@@ -5,14 +5,14 @@ public class Menu : MonoBehaviour {
     public GameObject menuBtn;
     public GameObject custom;
     public GameObject character;
-    int scerneNum;
+    int sceneNum;
     void Awake () {
         Time.timeScale = 1;
     }
     public void StartScene(int n)
     {
         // The scene number is kept until a character is chosen, which then loads it.
-        scerneNum = n;
+        sceneNum = n;
         GetComponent<Canvas>().enabled=false;
         character.SetActive(true);
     }
@@ -20,7 +20,7 @@ public class Menu : MonoBehaviour {
     {
         // Saved so Character_Choose and Gallery can read it in the next scene.
         PlayerPrefs.SetInt("Character", c);
-        SceneManager.LoadScene(scerneNum);
+        SceneManager.LoadScene(sceneNum);
     }
     public void OpenGallery()
     {
