@@ -16,12 +16,12 @@ public class Customize : MonoBehaviour
         GetClothes();
     }
     /// <summary>
-    /// P picks the slot: 0 top, 1 trousers, 2 head. Each call moves that slot one step through the
+    /// slot: 0 top, 1 trousers, 2 head. Each call moves that slot one step through the
     /// cycle none, item 1, item 2, item 3, then back to none.
     /// </summary>
-    public void ChangeClothes(int P)
+    public void ChangeClothes(int slot)
     {
-        switch (P)
+        switch (slot)
         {
             case 0:
                 lebasInt++;
