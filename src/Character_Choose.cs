@@ -40,8 +40,7 @@ public class Character_Choose : MonoBehaviour
             texture.LoadImage(File.ReadAllBytes(new Uri(PlayerPrefs.GetString("PicLoacation")).LocalPath));
 
             // Uses the whole loaded image as the sprite, pivoted at its bottom-left corner.
-            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-            character.additional.sprite = sprite;
+            character.additional.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
         }
         character.Object.SetActive(true);
         // The game's animation speed follows the fill, so the animator must come from the active
