@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/JOBS.md, run through the start's scenes and commands.
+// One test for each thing the game does, run through the start's scenes and commands.
 public class JobTests
 {
     public JobTests()
